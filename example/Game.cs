@@ -90,13 +90,9 @@ public static class Game
             Tap(KeyCode.X);
             Play(1);
             Console.WriteLine($"boss hit {hit}: boss life {boss.life}, blessure {boss.blessure}");
-            for (int i = 0; hit < 3 && i < 60; i++)
-            {
-                Put(boss.transform.position.x - 2.5f, 0);
-                Play(1);
-            }
+            Put(60, 0);
+            Play(60);
         }
-        Play(45);
         Console.WriteLine($"boss dead: Boss active {boss.gameObject.activeSelf}, scene {SceneManager.GetActiveScene().name}, Instance kept {GameObject.Find("Instance") == Instance.instance.gameObject}");
 
         Get<button>("Menu").load_settings();
