@@ -42,7 +42,7 @@ namespace UnityEngine
                 if (!b.started) { b.started = true; Call(b, "Start"); }
             Contacts();
             foreach (MonoBehaviour b in Behaviours())
-                if (b.enabled && b.gameObject.live) Call(b, "Update");
+                if (b.enabled && b.gameObject.activeSelf) Call(b, "Update");
             foreach (Routine r in routines.ToList())
                 if (routines.Contains(r) && r.at <= Time.time && !r.Step()) routines.Remove(r);
             if (SceneManager.pending != null)
@@ -66,7 +66,7 @@ namespace UnityEngine
 
         static void Send(Collider2D to, string message, object arg)
         {
-            if (to.gameObject.live)
+            if (to.gameObject.activeSelf)
                 foreach (MonoBehaviour b in to.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(b, message, arg);
         }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
         public Transform transform { get; }
         internal bool kept;
         internal List<Component> components = new List<Component>();
-        internal bool live => activeSelf && !destroyed;
 
         public GameObject(string name)
         {
