@@ -226,19 +226,15 @@ public class movement_player : MonoBehaviour
 
         if (collision.CompareTag("Door"))
         {
-            Transform transform_position_door = transform;
-            transform_position_door.position = transform.position = transform.position + new Vector3(5f,1f,0f);
-            Transform cam_position = cam.transform;
-            cam_position.position = cam.transform.position = cam.transform.position + new Vector3(25,0f,0f);
+            transform.position = transform.position + new Vector3(5f,1f,0f);
+            cam.transform.position = cam.transform.position + new Vector3(25,0f,0f);
         }
 
         if (collision.CompareTag("Exit"))
         {
-            Transform transform_position_door = transform;
-            transform_position_door.position = transform.position = transform.position - new Vector3(5f,-1f,0f);
+            transform.position = transform.position - new Vector3(5f,-1f,0f);
 
-            Transform cam_position = cam.transform;
-            cam_position.position = cam.transform.position = cam.transform.position - new Vector3(25,0f,0f);
+            cam.transform.position = cam.transform.position - new Vector3(25,0f,0f);
         }
         if (collision.CompareTag("Thorns"))
         {
