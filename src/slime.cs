@@ -20,7 +20,7 @@ public class slime : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        player_rigid = player.transform.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+        player_rigid = player.transform.GetComponent<Rigidbody2D>();
         flip = GetComponent<SpriteRenderer>();
     }
 
