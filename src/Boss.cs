@@ -111,7 +111,7 @@ public class Boss : MonoBehaviour
 
 /* Lance l'attaque du boss sur le joueur
 Permet de lancer les animations */
-    public IEnumerator test()
+    public IEnumerator attack_Boss()
     {
       anim.SetBool("Move", false);
       anim.SetBool("AttackBoss",true);
@@ -120,6 +120,6 @@ Permet de lancer les animations */
       yield return new WaitForSeconds(0.3f);
  
       movement_player.instance.boss = 0;
-      StopCoroutine(test());
+      StopCoroutine(attack_Boss());
     }
 }

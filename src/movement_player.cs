@@ -269,7 +269,7 @@ public class movement_player : MonoBehaviour
         if ((collision.CompareTag("Boss")) && Boss.instance.blessure == 0 && boss == 0)
         {
             boss = 1;
-            StartCoroutine(Boss.instance.test());
+            StartCoroutine(Boss.instance.attack_Boss());
             life -= 17;
             if(sprite_player.transform.position.x - transform.position.x <= 0)
             {
@@ -289,7 +289,7 @@ public class movement_player : MonoBehaviour
     if ((collision.CompareTag("Boss") && boss == 0 && Boss.instance.blessure == 0))
         {
             boss = 1;
-            StartCoroutine(Boss.instance.test());
+            StartCoroutine(Boss.instance.attack_Boss());
             life -= 17;
             if(sprite_player.transform.position.x - transform.position.x <= 0)
             {
