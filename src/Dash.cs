@@ -6,19 +6,19 @@ using UnityEngine.Events;
 public class Dash : MonoBehaviour
 {
     Animator anim;
-    bool cur_speed;
+    bool teleporteur;
 
     void Start()
     {
      anim = GameObject.Find("Square").GetComponent<Animator>();
      // le teleporteur est en false au debut, et passe en true lors du sort.
-     cur_speed = false;
+     teleporteur = false;
     }
 
     // Detecte le input pour le dash et empêche le spam.
     void Update()
     {
-    if (Input.GetKeyDown(KeyCode.C) && cur_speed == false && movement_player.instance.dash == 1)
+    if (Input.GetKeyDown(KeyCode.C) && teleporteur == false && movement_player.instance.dash == 1)
     {
         StartCoroutine(dash());
     }
@@ -27,7 +27,7 @@ public class Dash : MonoBehaviour
     IEnumerator dash()
     {
     // teleporteur en true pour empêcher le spam.
-     cur_speed=true;
+     teleporteur=true;
      anim.SetBool("dash",true);
      yield return new WaitForSeconds(0.01f);
      anim.SetBool("dash",false);
@@ -45,7 +45,7 @@ public class Dash : MonoBehaviour
 
      yield return new WaitForSeconds(1.5f);
 
-     cur_speed = false;
+     teleporteur = false;
      velocity.x = 0f;
      StopCoroutine(dash());
 
