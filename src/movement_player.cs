@@ -17,7 +17,7 @@ public class movement_player : MonoBehaviour
     private float movement_speed = 5f;
     private float slow = -0.25f;
     private float slow_air = -0.02f;
-    private bool current;
+    private bool is_attacking;
     private bool control_lock;
     public bool invincible;
     public bool is_grounded;
@@ -66,7 +66,7 @@ public class movement_player : MonoBehaviour
     cam = GameObject.Find("Main Camera");
     dashson = GameObject.Find("Dash_Object").GetComponent<AudioSource>();
     dbson = GameObject.Find("DoubleJump").GetComponent<AudioSource>();
-    current = false;
+    is_attacking = false;
     }
 
     // Update is called once per frame
@@ -95,7 +95,7 @@ public class movement_player : MonoBehaviour
            StartCoroutine(make_visible());
          }
 
-      if (Input.GetKeyDown(KeyCode.X) && current == false)
+      if (Input.GetKeyDown(KeyCode.X) && is_attacking == false)
       {
           StartCoroutine(attack());
       }
@@ -313,10 +313,10 @@ public class movement_player : MonoBehaviour
     // Lance les animations d'attaques et la liste de coroutine associée
     IEnumerator attack()
     {
-        current = true;
+        is_attacking = true;
         son.Play();
         yield return new WaitForSeconds(1.1f);
-        current = false;
+        is_attacking = false;
         StopCoroutine(attack());
     }
 
